@@ -18,8 +18,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Cyvavex.CAS.Common.Messages.Client.Model;
-using Cyvavex.CAS.Common.Utilities.Definitions;
+using Telex.CAS.Common.Messages.Client.Model;
+using Telex.CAS.Common.Utilities.Definitions;
 using Console_Configuration_Tool.ViewModel.Messages;
 
 namespace Console_Configuration_Tool.ViewModels

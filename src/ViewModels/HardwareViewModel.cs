@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using Cyvavex.CAS.Common.Network;
+using Telex.CAS.Common.Network;
 using Console_Configuration_Tool.ViewModel.Messages;
 
 namespace Console_Configuration_Tool.ViewModels

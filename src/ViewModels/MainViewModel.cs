@@ -18,7 +18,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
-using Cyvavex.CAS.Common.Messages.Client.Model;
+using Telex.CAS.Common.Messages.Client.Model;
 using System.Timers;
 using Console_Configuration_Tool.ViewModel.Messages;
 
