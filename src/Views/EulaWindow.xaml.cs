@@ -1,5 +1,6 @@
 /*
- * Window holding a browser control for the licence text; its button simply closes it.
+ * Window holding a browser control for the licence text shipped as /Resources/Eula.html; its
+ * button simply closes it.
  */
 using System.Windows;
 
@@ -10,6 +11,7 @@ namespace Console_Configuration_Tool.Views
         public EulaWindow()
         {
             InitializeComponent();
+            browserCtrl.NavigateToStream(Application.GetResourceStream(new System.Uri("/Resources/Eula.html", System.UriKind.Relative)).Stream);
         }
 
         private void Close_Click(object sender, RoutedEventArgs e)
