@@ -17,7 +17,9 @@ namespace Console_Configuration_Tool.Tests
             fixture.LoadStoredModel();
         }
 
-        private static string[] Errors(IEnumerable errors) => errors?.Cast<string>().ToArray() ?? new string[0];
+        /// <summary>Expected messages are separated by '|'; an empty string means no error.</summary>
+        private static void AssertErrors(string expected, IEnumerable errors) =>
+            Assert.Equal(expected.Split('|', StringSplitOptions.RemoveEmptyEntries), errors?.Cast<string>().ToArray() ?? new string[0]);
 
         [Theory]
         [InlineData(1053, false)]
@@ -51,7 +53,7 @@ namespace Console_Configuration_Tool.Tests
         public void DesignUsername_Rules(string username, string expected)
         {
             var design = new DesignManagementViewModel(fixture.Service) { Username = username };
-            Assert.Equal(expected.Split('|', StringSplitOptions.RemoveEmptyEntries), Errors(design.GetErrors("Username")));
+            AssertErrors(expected, design.GetErrors("Username"));
         }
 
         [Theory]
@@ -64,7 +66,7 @@ namespace Console_Configuration_Tool.Tests
         public void DesignPassword_Rules(string password, string expected)
         {
             var design = new DesignManagementViewModel(fixture.Service) { Password = password };
-            Assert.Equal(expected.Split('|', StringSplitOptions.RemoveEmptyEntries), Errors(design.GetErrors("Password")));
+            AssertErrors(expected, design.GetErrors("Password"));
         }
 
         [Fact]
@@ -88,7 +90,7 @@ namespace Console_Configuration_Tool.Tests
             var folder = Directory.CreateTempSubdirectory().FullName;
             var path = relative == "" ? "" : Path.Combine(folder, relative);
             var directories = new DirectoriesViewModel(fixture.Service) { ImageDirectory = path };
-            Assert.Equal(expected.Split('|', StringSplitOptions.RemoveEmptyEntries), Errors(directories.GetErrors("ImageDirectory")));
+            AssertErrors(expected, directories.GetErrors("ImageDirectory"));
         }
 
         [Theory]
@@ -103,7 +105,7 @@ namespace Console_Configuration_Tool.Tests
             if (create)
                 File.WriteAllText(path, "");
             var directories = new DirectoriesViewModel(fixture.Service) { CrossmutePath = path };
-            Assert.Equal(expected.Split('|', StringSplitOptions.RemoveEmptyEntries), Errors(directories.GetErrors("CrossmutePath")));
+            AssertErrors(expected, directories.GetErrors("CrossmutePath"));
         }
 
         [Theory]
@@ -120,7 +122,7 @@ namespace Console_Configuration_Tool.Tests
         {
             var tsm = new TsmViewModel(fixture.Service);
             typeof(TsmViewModel).GetProperty(property).SetValue(tsm, value);
-            Assert.Equal(new[] { expected }, Errors(tsm.GetErrors(property)));
+            AssertErrors(expected, tsm.GetErrors(property));
         }
 
         [Theory]
