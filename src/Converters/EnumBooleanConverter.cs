@@ -36,11 +36,13 @@ namespace Console_Configuration_Tool.Converters
             var paramString = parameter as string;
             // The cast throws when value is null or is not a bool.
             var boolValue = (bool)value;
-            // A missing parameter or an unchecked state returns the enum value 0, because
-            // Enum.Parse accepts the numeric string 0 even when no member has that value. A
-            // non-enum target type, such as a nullable enum, makes Parse throw, and UnsetValue is
-            // returned.
-            if (paramString == null || boolValue != true)
+            // An unchecked button leaves the source alone: the button checked instead sets it.
+            if (boolValue != true)
+                return Binding.DoNothing;
+            // A missing parameter returns the enum value 0, because Enum.Parse accepts the numeric
+            // string 0 even when no member has that value. A non-enum target type, such as a
+            // nullable enum, makes Parse throw, and UnsetValue is returned.
+            if (paramString == null)
             {
                 try
                 {

@@ -92,9 +92,9 @@ namespace Console_Configuration_Tool.ViewModels
             if (string.IsNullOrEmpty(Address))
                 return;
 
-            // Accepts either four dot-separated groups of one to three digits, or the host-name
-            // alternative.
-            var rg = new Regex(@"^((\b\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}\b)|((([a-zA-Z]|[a-zA-Z][a-zA-Z0-9-]*[a-zA-Z0-9]).)+([A-Za-z|[A-Za-z][A-Za-z0-9‌​-]*[A-Za-z0-9])))$");
+            // Accepts either four dot-separated groups of one to three digits, or a host name of
+            // dot-separated labels.
+            var rg = new Regex(@"^((\b\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}\b)|((([a-zA-Z]|[a-zA-Z][a-zA-Z0-9-]*[a-zA-Z0-9])\.)*([A-Za-z]|[A-Za-z][A-Za-z0-9-]*[A-Za-z0-9])))$");
             if (!rg.IsMatch(Address))
                 AddError("Address", "Entered IP Address/Host name is not valid");
         }

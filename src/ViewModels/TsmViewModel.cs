@@ -11,6 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using Console_Configuration_Tool.Services;
 using Console_Configuration_Tool.ViewModel.Messages;
@@ -200,7 +201,7 @@ namespace Console_Configuration_Tool.ViewModels
                 return false;
             }
 
-            return splitValues.All(r => byte.TryParse(r, out byte tempForParsing));
+            return splitValues.All(r => byte.TryParse(r, NumberStyles.None, CultureInfo.InvariantCulture, out byte tempForParsing));
         }
 
         private void ValidatePort()

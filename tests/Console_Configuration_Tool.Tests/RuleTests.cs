@@ -37,6 +37,7 @@ namespace Console_Configuration_Tool.Tests
         [InlineData("192.168.10.20", true)]
         [InlineData("cms.example.com", true)]
         [InlineData("1.2.3", false)]
+        [InlineData("cms example", false)]
         public void CmsAddress_IpOrHostName(string address, bool valid)
         {
             var cms = new CmsViewModel(fixture.Service) { Address = address };
