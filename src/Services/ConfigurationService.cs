@@ -73,8 +73,8 @@ namespace Console_Configuration_Tool.Services
             if (client.Connected)
             {
                 logger.Info($"Sending PositionConfigurationRequest...");
-                var mre = new PositionConfigurationRequest();
-                client.Send(mre);
+                var request = new PositionConfigurationRequest();
+                client.Send(request);
             }
             else
             {
@@ -93,8 +93,8 @@ namespace Console_Configuration_Tool.Services
                     logger.Info($"Sending ChangePositionConfigurationRequest...");
                     // The model is sent by reference, as the same object the view models edit
                     // through their setters.
-                    var mre = new ChangePositionConfigurationRequest() { Model = ConfigurationModel };
-                    client.Send(mre);
+                    var request = new ChangePositionConfigurationRequest() { Model = ConfigurationModel };
+                    client.Send(request);
                 }
                 else
                     logger.Error($"Unable to send ChangePositionConfigurationRequest request.  Parameters are invalid!");

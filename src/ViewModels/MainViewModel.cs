@@ -120,11 +120,11 @@ namespace Console_Configuration_Tool.ViewModels
         private void OnPropertyChangedMessage(PropertyChangedMessage action)
         {
             // find the state of the view model that sent the message and update it
-            ViewModelState retval = _viewModelStates.Find(x => x.ViewModelName == action.ViewModelName);
+            ViewModelState state = _viewModelStates.Find(x => x.ViewModelName == action.ViewModelName);
             // A page stays marked as changed from its first edit on; nothing here resets it,
             // including saving.
-            retval.IsChanged = true;
-            retval.IsValid = action.IsValid;
+            state.IsChanged = true;
+            state.IsValid = action.IsValid;
 
             // if any view model has been changed and all are valid, set IsChanged so save button is enabled
             IsChanged = _viewModelStates.Any(x => x.IsChanged) && _viewModelStates.All(x => x.IsValid);
