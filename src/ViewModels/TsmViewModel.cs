@@ -201,7 +201,7 @@ namespace Console_Configuration_Tool.ViewModels
                 return false;
             }
 
-            return splitValues.All(r => byte.TryParse(r, NumberStyles.None, CultureInfo.InvariantCulture, out byte tempForParsing));
+            return splitValues.All(r => byte.TryParse(r, NumberStyles.None, CultureInfo.InvariantCulture, out _));
         }
 
         private void ValidatePort()
